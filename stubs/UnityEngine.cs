@@ -923,7 +923,14 @@ namespace UnityEngine
             Time.time += frameTime * Time.timeScale;
             foreach (Action a in Take(later))
             {
-                a();
+                try
+                {
+                    a();
+                }
+                catch (Exception e)
+                {
+                    LogException(e);
+                }
             }
             for (fixedTime += frameTime * Time.timeScale; fixedTime >= fixedStep - 1e-6; fixedTime -= fixedStep)
             {
