@@ -363,6 +363,7 @@ public void AdmobRequestBanner()
 
     public void buttonRewardCLick()
     {
+        ShowReward();
     }
 
 

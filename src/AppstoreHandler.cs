@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Store opening does nothing on device; only the editor path logs.
+/// Opens the app's store page on device; the editor path only logs.
 /// </summary>
 public class AppstoreHandler : MonoBehaviour {
 
@@ -10,7 +10,7 @@ public class AppstoreHandler : MonoBehaviour {
 
 	public void openAppInStore(string appID) {
 		if( !Application.isEditor ) {
-
+			Application.OpenURL("market://details?id=" + appID);
 		} else{
 			Debug.Log("AppstoreHandler:: Cannot open Appstore in Editor.");
 		}

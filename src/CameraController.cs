@@ -39,7 +39,7 @@ public class CameraController : MonoBehaviour
     }
     void LateUpdate()
     {
-        
+        setfileCameraPlay();
         float temp = (player.transform.position + offset).y - 0.25f;
         // Bounces never lift the camera; it moves only when the ball's target is lower.
         if (temp < transform.position.y)

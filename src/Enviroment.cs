@@ -197,6 +197,7 @@ public class Enviroment : MonoBehaviour
 		// and every wall placed moves.
 		if (nGen > 1) {
 			q.transform.GetChild (1).gameObject.GetComponent<WallMoving> ().isMove = true;
+			q.transform.GetChild (1).gameObject.GetComponent<WallMoving> ().ballJump = ballJump.GetComponent<BallJumping> ();
 
 			int speedMove = Random.Range (0, 2);
 			if (speedMove == 0) {

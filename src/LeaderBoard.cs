@@ -15,8 +15,14 @@ public class LeaderBoard : MonoBehaviour
 
     public void AuthenticateUser()
     {
-        // The authentication request is made before the Play Games platform is initialised and
-        // activated, so the first attempt may go through whatever Social.Active was beforehand.
+        PlayGamesClientConfiguration configuration =
+            new PlayGamesClientConfiguration.Builder()
+            .Build();
+        PlayGamesPlatform.InitializeInstance(configuration);
+        PlayGamesPlatform.DebugLogEnabled = true;
+        // Activate the Play Games platform. This will make it the default
+        // implementation of Social.Active
+        PlayGamesPlatform.Activate();
         Social.localUser.Authenticate((bool success) =>
         {
             if (success)
@@ -28,15 +34,6 @@ public class LeaderBoard : MonoBehaviour
                 Debug.Log("Log in unsuccessful");
             }
         });
-
-        PlayGamesClientConfiguration configuration =
-            new PlayGamesClientConfiguration.Builder()
-            .Build();
-        PlayGamesPlatform.InitializeInstance(configuration);
-        PlayGamesPlatform.DebugLogEnabled = true;
-        // Activate the Play Games platform. This will make it the default
-        // implementation of Social.Active
-        PlayGamesPlatform.Activate();
     }
 
     public static bool isAuthenticated() { return Social.localUser.authenticated; }
