@@ -256,6 +256,11 @@ namespace UnityEngine
                 if (c is MonoBehaviour && m != null)
                 {
                     received = true;
+                    if (m.GetParameters().Length > 1)
+                    {
+                        Debug.LogError("Failed to call function " + methodName + " of class " + c.GetType().Name);
+                        continue;
+                    }
                     Player.Call(c, m, m.GetParameters().Length == 0 ? null : new[] { value });
                 }
             }
