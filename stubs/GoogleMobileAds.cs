@@ -70,12 +70,31 @@ namespace GoogleMobileAds.Api
         }
     }
 
-    public class BannerView
+    /// <summary>
+    /// What the three ad kinds share: the load and its two events.
+    /// </summary>
+    public class MobileAd
+    {
+        public event EventHandler<EventArgs> OnAdLoaded;
+        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
+
+        protected void Load(string adUnitId, string shown = null)
+        {
+            AdRequest.Fill(adUnitId, () =>
+            {
+                if (shown != null)
+                {
+                    Debug.Log(shown);
+                }
+                OnAdLoaded?.Invoke(this, EventArgs.Empty);
+            }, error => OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = error }));
+        }
+    }
+
+    public class BannerView : MobileAd
     {
         readonly string adUnitId;
         readonly AdPosition position;
-        public event EventHandler<EventArgs> OnAdLoaded;
-        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
 
         public BannerView(string adUnitId, AdSize adSize, AdPosition position)
         {
@@ -83,24 +102,18 @@ namespace GoogleMobileAds.Api
             this.position = position;
         }
 
+        /// <summary>
+        /// A banner shows itself once loaded.
+        /// </summary>
         public void LoadAd(AdRequest request)
         {
-            AdRequest.Fill(adUnitId, () =>
-            {
-                Debug.Log("AdMob: banner " + adUnitId + " shown at " + position);
-                OnAdLoaded?.Invoke(this, EventArgs.Empty);
-            }, error =>
-            {
-                OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = error });
-            });
+            Load(adUnitId, "AdMob: banner " + adUnitId + " shown at " + position);
         }
     }
 
-    public class InterstitialAd
+    public class InterstitialAd : MobileAd
     {
         readonly string adUnitId;
-        public event EventHandler<EventArgs> OnAdLoaded;
-        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
         public event EventHandler<EventArgs> OnAdOpening;
         public event EventHandler<EventArgs> OnAdClosed;
 
@@ -111,13 +124,7 @@ namespace GoogleMobileAds.Api
 
         public void LoadAd(AdRequest request)
         {
-            AdRequest.Fill(adUnitId, () =>
-            {
-                OnAdLoaded?.Invoke(this, EventArgs.Empty);
-            }, error =>
-            {
-                OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = error });
-            });
+            Load(adUnitId);
         }
 
         public void Show()
@@ -130,11 +137,9 @@ namespace GoogleMobileAds.Api
         }
     }
 
-    public class RewardBasedVideoAd
+    public class RewardBasedVideoAd : MobileAd
     {
         internal static RewardBasedVideoAd instance;
-        public event EventHandler<EventArgs> OnAdLoaded;
-        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
         public event EventHandler<EventArgs> OnAdOpening;
         public event EventHandler<EventArgs> OnAdStarted;
         public event EventHandler<Reward> OnAdRewarded;
@@ -148,13 +153,7 @@ namespace GoogleMobileAds.Api
 
         public void LoadAd(AdRequest request, string adUnitId)
         {
-            AdRequest.Fill(adUnitId, () =>
-            {
-                OnAdLoaded?.Invoke(this, EventArgs.Empty);
-            }, error =>
-            {
-                OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = error });
-            });
+            Load(adUnitId);
         }
 
         /// <summary>
