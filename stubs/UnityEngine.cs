@@ -870,7 +870,7 @@ namespace UnityEngine
     /// </summary>
     public static class Player
     {
-        public const float frameTime = 1f / 60, fixedStep = 0.02f;
+        const float frameTime = 1f / 60, fixedStep = 0.02f;
         public static Action contactCheck;
         public static bool quit;
         internal static int building = -1;
@@ -926,7 +926,9 @@ namespace UnityEngine
         {
             inFrame = true;
             Time.time += frameTime * Time.timeScale;
-            foreach (Action a in Take(later))
+            var due = new List<Action>(later);
+            later.Clear();
+            foreach (Action a in due)
             {
                 try
                 {
@@ -1203,13 +1205,6 @@ namespace UnityEngine
         static void LogException(Exception e)
         {
             Debug.LogError(e.GetType().Name + ": " + e.Message + " (at " + (e.TargetSite == null ? "?" : e.TargetSite.DeclaringType.Name + "." + e.TargetSite.Name) + ")");
-        }
-
-        static List<T> Take<T>(List<T> list)
-        {
-            var taken = new List<T>(list);
-            list.Clear();
-            return taken;
         }
     }
 }
