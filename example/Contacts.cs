@@ -62,27 +62,8 @@ public class Contacts
         {
             ball.SendMessage("OnTriggerEnter", pickup.GetComponent<Collider>());
         }
-        var hits = new List<Transform>();
         Transform wall = ring.GetChild(1);
-        if (wall.gameObject.activeInHierarchy && Under(wall, angle))
-        {
-            hits.Add(wall.GetChild(0));
-        }
-        foreach (Transform piece in Children(ring.GetChild(3)))
-        {
-            if (piece.gameObject.activeInHierarchy && Under(piece, angle))
-            {
-                hits.Add(piece.GetChild(0));
-            }
-        }
-        foreach (Transform wing in Children(ring.GetChild(2)))
-        {
-            if (Under(wing, angle) && Solid(wing))
-            {
-                hits.Add(wing.GetChild(1));
-            }
-        }
-        foreach (Transform hit in hits)
+        foreach (Transform hit in Hits(ring, angle))
         {
             if (!hit.gameObject.activeInHierarchy)
             {
@@ -104,6 +85,35 @@ public class Contacts
             ball.SendMessage("OnTriggerEnter", gap.GetComponent<Collider>());
         }
         return false;
+    }
+
+    /// <summary>
+    /// The colliders of the ring under that angle, in the order the ball meets them: an active
+    /// wall's, the moving pieces', then the wing's if it is solid.
+    /// </summary>
+    public static List<Transform> Hits(Transform ring, double angle)
+    {
+        var hits = new List<Transform>();
+        Transform wall = ring.GetChild(1);
+        if (wall.gameObject.activeInHierarchy && Under(wall, angle))
+        {
+            hits.Add(wall.GetChild(0));
+        }
+        foreach (Transform piece in Children(ring.GetChild(3)))
+        {
+            if (piece.gameObject.activeInHierarchy && Under(piece, angle))
+            {
+                hits.Add(piece.GetChild(0));
+            }
+        }
+        foreach (Transform wing in Children(ring.GetChild(2)))
+        {
+            if (Under(wing, angle) && Solid(wing))
+            {
+                hits.Add(wing.GetChild(1));
+            }
+        }
+        return hits;
     }
 
     public static bool Solid(Transform wing)

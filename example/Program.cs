@@ -169,25 +169,13 @@ public static class Program
         for (int slot = 0; slot < 12; slot++)
         {
             double angle = ballAngle + 30 * (slot - 6);
+            List<Transform> hits = Contacts.Hits(ring, angle);
             char mark = '.';
-            foreach (Transform wing in Contacts.Children(ring.GetChild(2)))
+            if (hits.Count > 0)
             {
-                if (Contacts.Under(wing, angle) && Contacts.Solid(wing))
-                {
-                    mark = wing.GetChild(0).GetComponent<MeshRenderer>().material.color == key.defaultDeathColor ? 'X' : '#';
-                }
-            }
-            foreach (Transform piece in Contacts.Children(ring.GetChild(3)))
-            {
-                if (piece.gameObject.activeInHierarchy && Contacts.Under(piece, angle))
-                {
-                    mark = 'M';
-                }
-            }
-            Transform wall = ring.GetChild(1);
-            if (wall.gameObject.activeInHierarchy && Contacts.Under(wall, angle))
-            {
-                mark = 'W';
+                Transform piece = hits[0].parent;
+                mark = piece == ring.GetChild(1) ? 'W' : piece.parent == ring.GetChild(3) ? 'M'
+                    : piece.GetChild(0).GetComponent<MeshRenderer>().material.color == key.defaultDeathColor ? 'X' : '#';
             }
             if (ring.GetChild(4).gameObject.activeInHierarchy && Contacts.Under(ring.GetChild(4), angle))
             {

@@ -72,11 +72,6 @@ namespace UnityEngine
             float distance = step.magnitude;
             return distance <= maxDistanceDelta || distance == 0 ? target : current + step * (maxDistanceDelta / distance);
         }
-
-        public override string ToString()
-        {
-            return string.Format("({0:0.00}, {1:0.00}, {2:0.00})", x, y, z);
-        }
     }
 
     public struct Quaternion

@@ -119,9 +119,7 @@ public abstract class Session
         foreach (Transform wing in Contacts.Children(ring.GetChild(2)))
         {
             double yaw = wing.rotation.eulerAngles.y;
-            bool clear = !(ring.GetChild(1).gameObject.activeSelf && Contacts.Under(ring.GetChild(1), yaw + 15))
-                && Contacts.Children(ring.GetChild(3)).TrueForAll(piece => !Contacts.Under(piece, yaw + 15));
-            if (clear && pick(wing))
+            if (Contacts.Hits(ring, yaw + 15).TrueForAll(hit => hit.parent == wing) && pick(wing))
             {
                 double turn = ((165 - yaw) % 360 + 540) % 360 - 180;
                 Run("swipe " + (-turn * 1.2).ToString(CultureInfo.InvariantCulture) + " 1");
