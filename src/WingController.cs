@@ -13,6 +13,7 @@ public class WingController : MonoBehaviour {
     bool needDisActive = false;
     public int index;
     bool isfly = false;
+    bool isAlphaMode = false;
     Vector3 velocity;
     Vector3 accPos = Vector3.zero;
     float alpha = 1;
@@ -57,9 +58,13 @@ public class WingController : MonoBehaviour {
             accPos = accPos + Time.deltaTime * velocity;
             transform.localPosition = accPos;
             Color temp = transform.GetChild(0).GetComponent<MeshRenderer>().material.color;
-            // Swaps in the alpha-capable material on each step. It keeps the colour read just
-            // before and lowers only alpha.
-            transform.GetChild(0).GetComponent<MeshRenderer>().material = GetComponentInParent<Enviroment>().AlphaMode;
+            // Swaps in the alpha-capable material on the first step only, so the renderer makes
+            // one copy of it. It keeps the colour read just before and lowers only alpha.
+            if (!isAlphaMode)
+            {
+                transform.GetChild(0).GetComponent<MeshRenderer>().material = GetComponentInParent<Enviroment>().AlphaMode;
+                isAlphaMode = true;
+            }
             transform.GetChild(0).GetComponent<MeshRenderer>().material.color = new Color(temp.r, temp.g, temp.b, alpha);
             
         }

@@ -78,6 +78,12 @@ public class JobTests : Session
         Assert.Equal(3, ScoreManager.score);
         Assert.True(top == null);
         Assert.Equal(19, Find("Tower").transform.childCount);
+        Run("frames 2");
+        MeshRenderer flying = second.GetChild(2).GetChild(0).GetChild(0).GetComponent<MeshRenderer>();
+        Material fading = flying.material;
+        Run("frames 2");
+        Assert.Same(fading, flying.material);
+        Assert.True(fading.color.a < 1);
         Run("frames 150");
         Assert.Equal(0, second.GetChild(2).childCount);
     }
