@@ -82,6 +82,9 @@ public class AdmobLoadAds : MonoBehaviour
 		string ad_unitId = "unexpected_platform";
 		#endif
 
+		if (ad_interstitial != null) {
+			ad_interstitial.Destroy ();
+		}
 		ad_interstitial = new InterstitialAd (ad_unitId);
 
 

@@ -117,10 +117,9 @@ public class AdsManager : MonoBehaviour
         // loading and loaded flags stop a second request while one is pending or an ad is ready.
         if (enable_reward.Equals("true") && !admobAds.admobRewardLoading && !admobAds.admobRewardLoaded && adsCat.Equals("admob"))
         {
-            AdmobRequestRewardedVideo();
-            // Set after the request call, so a load that fails synchronously is still marked as
-            // loading until the failure event clears it.
+            // Set before the request call, so a load that fails synchronously clears it again.
             admobAds.admobRewardLoading = true;
+            AdmobRequestRewardedVideo();
         }
 
     }

@@ -65,6 +65,10 @@ public class FacebookLoadAds : MonoBehaviour
 
     public void FbLoadInterstitial(string fb_interID)
     {
+        if (fbInterstitialAd != null)
+        {
+            fbInterstitialAd.Dispose();
+        }
         fbInterstitialAd = new InterstitialAd(fb_interID);
         fbInterstitialAd.Register(gameObject);
 

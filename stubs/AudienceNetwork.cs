@@ -96,6 +96,10 @@ namespace AudienceNetwork
             InterstitialAdWillLogImpression?.Invoke();
             Player.Later(() => InterstitialAdDidClose?.Invoke());
         }
+
+        public void Dispose()
+        {
+        }
     }
 
     public class RewardedVideoAd : Ad

@@ -135,6 +135,10 @@ namespace GoogleMobileAds.Api
                 OnAdClosed?.Invoke(this, EventArgs.Empty);
             });
         }
+
+        public void Destroy()
+        {
+        }
     }
 
     public class RewardBasedVideoAd : MobileAd
