@@ -29,7 +29,7 @@ namespace AudienceNetwork
     }
 
     /// <summary>
-    /// What the three ad kinds share: the placement and its load.
+    /// What the three ad kinds share: the placement, its load and its disposal.
     /// </summary>
     public class Ad
     {
@@ -47,6 +47,10 @@ namespace AudienceNetwork
         protected void Load(Action loaded, Action<string> failed)
         {
             GoogleMobileAds.Api.AdRequest.Fill(placementId, loaded, failed);
+        }
+
+        public void Dispose()
+        {
         }
     }
 
@@ -67,10 +71,6 @@ namespace AudienceNetwork
         public void Show(AdPosition position)
         {
             Debug.Log("Audience Network: banner shown at " + position);
-        }
-
-        public void Dispose()
-        {
         }
     }
 
@@ -95,10 +95,6 @@ namespace AudienceNetwork
             Debug.Log("Audience Network: interstitial shown");
             InterstitialAdWillLogImpression?.Invoke();
             Player.Later(() => InterstitialAdDidClose?.Invoke());
-        }
-
-        public void Dispose()
-        {
         }
     }
 
