@@ -31,7 +31,7 @@ public class Enviroment : MonoBehaviour
 			numOfBreak = 0;
 			// Rings are stacked downward from the running offset k, which persists across calls so
 			// each batch continues below the last; each ring drops k by 2.4 units.
-			GameObject cylider = Instantiate (cylinePrefab, Vector3.zero, Quaternion.identity) as GameObject;
+			GameObject cylider = Instantiate (cylinePrefab, Vector3.zero, Quaternion.identity);
 			cylider.transform.parent = transform.GetChild (0).transform;
 			cylider.transform.GetChild (6).GetComponent<MeshRenderer> ().material.color = GetComponentInParent<KeyPre> ().defautCylendercolor;
 			cylider.transform.localPosition = new Vector3 (0f, k, 0f);
@@ -51,13 +51,13 @@ public class Enviroment : MonoBehaviour
 			// Twelve wings at 30 degrees each close a full 360-degree ring, and a wing's index
 			// matches its slot.
 			for (int j = 0; j < 12; j++) {
-				GameObject wing = Instantiate (wingPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+				GameObject wing = Instantiate (wingPrefab, Vector3.zero, Quaternion.identity);
 				wing.GetComponent<WingController> ().index = j;
 				wing.transform.parent = cylider.transform.GetChild (2).transform;
 				wing.transform.localPosition = new Vector3 (0f, 0f, 0f);
 
 				wing.transform.GetChild (0).GetComponent<MeshRenderer> ().material.color = GetComponentInParent<KeyPre> ().defaultBoxColor;
-				wing.transform.localRotation = Quaternion.Euler (0f, (float)wingRotate, 0f);
+				wing.transform.localRotation = Quaternion.Euler (0f, wingRotate, 0f);
 				wingRotate += 30;
 				// Each gap spans two adjacent slots. With rWingBreak at 10 and the second gap at
 				// 11, only slot 10 opens, and the two gaps may overlap into fewer than four open
@@ -83,7 +83,7 @@ public class Enviroment : MonoBehaviour
 		}
 		if (rReve == 1) {
 			q.transform.GetChild (4).gameObject.SetActive (true);
-			q.transform.GetChild (4).transform.Rotate (new Vector3 (0f, (float)Random.Range (0, 360), 0f));
+			q.transform.GetChild (4).transform.Rotate (new Vector3 (0f, Random.Range (0, 360), 0f));
 		}
 	}
 
@@ -104,12 +104,10 @@ public class Enviroment : MonoBehaviour
 		GameObject wingController = cylinder.transform.GetChild (2).gameObject;
 		int WingStart = -1;
 		int WingEnd = -1;
-		string str = wingController.transform.childCount + " ::: ";
 		// This scan finds the first run of two or more solid wings, dropping single solid wings
 		// that sit between gaps. It only decides whether a mover is placed at all, since the range
 		// is reset to 0-2 below.
 		for (int i = 0; i < wingController.transform.childCount; i++) {
-			str += wingController.transform.GetChild (i).transform.GetChild (0).gameObject.activeSelf ? "x" : "_";
 			if (wingController.transform.GetChild (i).transform.GetChild (0).gameObject.activeSelf) {
 				if (WingStart == -1) {
 					WingStart = i;
@@ -130,7 +128,7 @@ public class Enviroment : MonoBehaviour
 		if (WingStart == -1) {
 			return;
 		}
-		GameObject wingBreak = Instantiate (breakPreafab, Vector3.zero, Quaternion.identity) as GameObject;
+		GameObject wingBreak = Instantiate (breakPreafab, Vector3.zero, Quaternion.identity);
 		wingBreak.transform.GetChild (0).GetComponent<MeshRenderer> ().material.color = GetComponentInParent<KeyPre> ().defaultDeathColor;
 		wingBreak.transform.parent = cylinder.transform.GetChild (3).transform;
 
@@ -247,7 +245,7 @@ public class Enviroment : MonoBehaviour
 	public void CreateEffect (Vector3 pos, GameObject parent, float radius)
 	{
 		int rdIndex = Random.Range (0, effectPrefab.Length);
-		GameObject obj = Instantiate (effectPrefab [rdIndex], pos, Quaternion.identity) as GameObject;
+		GameObject obj = Instantiate (effectPrefab [rdIndex], pos, Quaternion.identity);
 
 		obj.transform.GetChild (0).localRotation = Quaternion.Euler (90f, Random.Range (0f, 360f), 0f);
 		// The effect is turned against the given angle, and SetParent with false keeps these local
