@@ -260,8 +260,8 @@ public void AdmobRequestBanner()
         }
         else
         {
-            // Cache expiry of one hour: 60 * 60 s * 10,000,000 ticks per second.
-            fetchTask = FirebaseRemoteConfig.FetchAsync(TimeSpan.FromTicks(60L * 60 * 10000000));
+            // Cache expiry of one hour: 60 * 60 seconds.
+            fetchTask = FirebaseRemoteConfig.FetchAsync(TimeSpan.FromTicks(60L * 60 * TimeSpan.TicksPerSecond));
         }
 
         // The continuation may run off the Unity main thread, so LoadDataFromFireBase and the

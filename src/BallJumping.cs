@@ -142,7 +142,7 @@ public class BallJumping : MonoBehaviour
             {
                 // Every effect is created at the origin; only the ring and the parent's y rotation
                 // vary per contact.
-                Vector3 pos = new Vector3(0, 0, 0);
+                Vector3 pos = Vector3.zero;
                 float rotaionCam = contact.otherCollider.transform.parent.parent.parent.parent.localRotation.eulerAngles.y;
                 GetComponentInParent<Enviroment>().CreateEffect(pos, contact.otherCollider.transform.parent.parent.parent.transform.GetChild(5).gameObject, rotaionCam);
             }

@@ -35,7 +35,7 @@ public class Enviroment : MonoBehaviour
 			cylider.transform.parent = transform.GetChild (0).transform;
 			cylider.transform.GetChild (6).GetComponent<MeshRenderer> ().material.color = GetComponentInParent<KeyPre> ().defautCylendercolor;
 			cylider.transform.localPosition = new Vector3 (0f, k, 0f);
-			cylider.transform.localRotation = Quaternion.Euler (0f, 0f, 0f);
+			cylider.transform.localRotation = Quaternion.identity;
 
 			EnableReverse (cylider, rReve, i, indexRreve);
 			k -= 2.4f;
@@ -54,7 +54,7 @@ public class Enviroment : MonoBehaviour
 				GameObject wing = Instantiate (wingPrefab, Vector3.zero, Quaternion.identity);
 				wing.GetComponent<WingController> ().index = j;
 				wing.transform.parent = cylider.transform.GetChild (2).transform;
-				wing.transform.localPosition = new Vector3 (0f, 0f, 0f);
+				wing.transform.localPosition = Vector3.zero;
 
 				wing.transform.GetChild (0).GetComponent<MeshRenderer> ().material.color = GetComponentInParent<KeyPre> ().defaultBoxColor;
 				wing.transform.localRotation = Quaternion.Euler (0f, wingRotate, 0f);
@@ -238,7 +238,7 @@ public class Enviroment : MonoBehaviour
 		DestroyObject (controllerWing.transform.GetChild (0).gameObject);
 		for (int i = 0; i < controllerWing.transform.childCount; i++) {
 			GameObject objChild = controllerWing.transform.GetChild (i).gameObject;
-			objChild.transform.localRotation = Quaternion.Euler (0f, 0f, 0f);
+			objChild.transform.localRotation = Quaternion.identity;
 		}
 	}
 

@@ -40,16 +40,16 @@ public class WallMoving : MonoBehaviour {
                 switch (rdRot)
                 {
                     case 0:
-                        MoveInOut(new Vector3(0.8f, 0, 0), new Vector3(0, 0, 0));
+                        MoveInOut(new Vector3(0.8f, 0, 0), Vector3.zero);
                         break;
                     case 1:
-                        MoveInOut(new Vector3(0, 0, -0.8f), new Vector3(0, 0, 0));
+                        MoveInOut(new Vector3(0, 0, -0.8f), Vector3.zero);
                         break;
                     case 2:
-                        MoveInOut(new Vector3(-0.8f, 0, 0), new Vector3(0, 0, 0));
+                        MoveInOut(new Vector3(-0.8f, 0, 0), Vector3.zero);
                         break;
                     case 3:
-                        MoveInOut(new Vector3(0, 0, 0.8f), new Vector3(0, 0, 0));
+                        MoveInOut(new Vector3(0, 0, 0.8f), Vector3.zero);
                         break;
                 }
             }
