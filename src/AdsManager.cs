@@ -26,7 +26,7 @@ public class AdsManager : MonoBehaviour
     private AdmobLoadAds admobAds;
     private FacebookLoadAds fbAds;
     private UnityLoadAds unityAds;
-    private GameObject s;
+    private GameObject scenePlay;
 
     private string enable_banner = "false";
     private string enable_inter = "false";
@@ -372,37 +372,37 @@ public void AdmobRequestBanner()
     /// </summary>
     public void HandleCloseInterAds()
     {
-        if (s == null)
+        if (scenePlay == null)
         {
-            s = GameObject.Find("ScenePlay");
+            scenePlay = GameObject.Find("ScenePlay");
         }
-        s.GetComponent<ScenePlayController>().LoadScene();
+        scenePlay.GetComponent<ScenePlayController>().LoadScene();
     }
 
     public void RewardRecieved()
     {
-        if (s == null)
+        if (scenePlay == null)
         {
-            s = GameObject.Find("ScenePlay");
+            scenePlay = GameObject.Find("ScenePlay");
         }
-        s.GetComponent<ScenePlayController>().rewardWatched = true;
-        s.GetComponent<ScenePlayController>().ResumeGameAfterWatchAds();
+        scenePlay.GetComponent<ScenePlayController>().rewardWatched = true;
+        scenePlay.GetComponent<ScenePlayController>().ResumeGameAfterWatchAds();
     }
 
     public void DismissReward()
     {
-        if (s == null)
+        if (scenePlay == null)
         {
-            s = GameObject.Find("ScenePlay");
+            scenePlay = GameObject.Find("ScenePlay");
         }
 
         // Skips second chance only if no reward was recorded, so a close after a reward leaves the
         // resumed game alone.
-        if (!s.GetComponent<ScenePlayController>().rewardWatched)
+        if (!scenePlay.GetComponent<ScenePlayController>().rewardWatched)
         {
             print("cance reward ");
-            s.GetComponent<ScenePlayController>().seconChanceObj.SetActive(false);
-            s.GetComponent<ScenePlayController>().SkipSecondChange();
+            scenePlay.GetComponent<ScenePlayController>().seconChanceObj.SetActive(false);
+            scenePlay.GetComponent<ScenePlayController>().SkipSecondChange();
         }
     }
 

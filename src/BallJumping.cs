@@ -19,7 +19,7 @@ public class BallJumping : MonoBehaviour
     /// <summary>
     /// Length in seconds of the next falling mode; grows by one per pickup up to 20.
     /// </summary>
-    float inCrewreve = 5;
+    float nextFallingTime = 5;
 
     [HideInInspector]
     public GameObject cylender;
@@ -44,13 +44,13 @@ public class BallJumping : MonoBehaviour
                 wingParent.transform.GetChild(i).GetChild(0).GetComponent<MeshRenderer>().material.color = GetComponentInParent<KeyPre>().defautCombooColor;
             }
         }
-        Transform falll = wingParent.transform.parent.GetChild(3).transform;
+        Transform wingBreaks = wingParent.transform.parent.GetChild(3).transform;
         // Destroy only takes effect at the end of the frame, so childCount stays the same and
         // indexing by i still reaches every child.
-        for (int i = 0; i < falll.childCount; i++)
+        for (int i = 0; i < wingBreaks.childCount; i++)
         {
-            falll.GetChild(i).gameObject.SetActive(false);
-            Destroy(falll.GetChild(i).gameObject);
+            wingBreaks.GetChild(i).gameObject.SetActive(false);
+            Destroy(wingBreaks.GetChild(i).gameObject);
         }
 
         Transform effectFlyWing = wingParent.transform.parent.GetChild(5).transform;
@@ -60,8 +60,8 @@ public class BallJumping : MonoBehaviour
             Destroy(effectFlyWing.GetChild(i).gameObject);
         }
 
-        Transform cutScreen = wingParent.transform.parent.GetChild(1).transform;
-        cutScreen.gameObject.SetActive(false);
+        Transform wall = wingParent.transform.parent.GetChild(1).transform;
+        wall.gameObject.SetActive(false);
     }
 
     private void OnCollisionEnter(Collision c)
@@ -143,8 +143,8 @@ public class BallJumping : MonoBehaviour
                 // Every effect is created at the origin; only the ring and the parent's y rotation
                 // vary per contact.
                 Vector3 pos = Vector3.zero;
-                float rotaionCam = contact.otherCollider.transform.parent.parent.parent.parent.localRotation.eulerAngles.y;
-                GetComponentInParent<Enviroment>().CreateEffect(pos, contact.otherCollider.transform.parent.parent.parent.transform.GetChild(5).gameObject, rotaionCam);
+                float towerRotation = contact.otherCollider.transform.parent.parent.parent.parent.localRotation.eulerAngles.y;
+                GetComponentInParent<Enviroment>().CreateEffect(pos, contact.otherCollider.transform.parent.parent.parent.transform.GetChild(5).gameObject, towerRotation);
             }
 
             GetComponentInParent<ScenePlayController>().PlayAudio(0);
@@ -208,11 +208,11 @@ public class BallJumping : MonoBehaviour
             GetComponentInParent<ScenePlayController>().PlayAudio(3);
             c.gameObject.SetActive(false);
             // Pickups do not stack: timeFalling is overwritten, not added to.
-            timeFalling = inCrewreve;
-            if (inCrewreve < 20)
-                inCrewreve++;
+            timeFalling = nextFallingTime;
+            if (nextFallingTime < 20)
+                nextFallingTime++;
             else
-                inCrewreve = 20;
+                nextFallingTime = 20;
         }
     }
     void DetectSecondChange()

@@ -10,7 +10,7 @@ public class CameraController : MonoBehaviour
     Vector3 offset;
     Vector3 target;
 
-    float filewOfview = 160;
+    float fieldOfView = 160;
   
 
 
@@ -20,26 +20,26 @@ public class CameraController : MonoBehaviour
        
     }
 
-    void setfileCameraPlay()
+    void setFieldOfViewPlay()
     {
         if (GetComponentInParent<ScenePlayController>().isMoveCamera)
         {
-            if (filewOfview > 75)
+            if (fieldOfView > 75)
             {
                 // At 150 degrees per second, 160 narrows to 75 in about 0.57 seconds.
-                filewOfview -= Time.deltaTime * 150;
-                GetComponent<Camera>().fieldOfView = filewOfview;
+                fieldOfView -= Time.deltaTime * 150;
+                GetComponent<Camera>().fieldOfView = fieldOfView;
             }
             else
             {
-                filewOfview = 75;
-                GetComponent<Camera>().fieldOfView = filewOfview;
+                fieldOfView = 75;
+                GetComponent<Camera>().fieldOfView = fieldOfView;
             }
         }
     }
     void LateUpdate()
     {
-        setfileCameraPlay();
+        setFieldOfViewPlay();
         float temp = (player.transform.position + offset).y - 0.25f;
         // Bounces never lift the camera; it moves only when the ball's target is lower.
         if (temp < transform.position.y)

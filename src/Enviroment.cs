@@ -10,7 +10,7 @@ public class Enviroment : MonoBehaviour
 	public GameObject breakPreafab;
 	public GameObject[] effectPrefab;
 	private int numOfBreak = 0;
-	private float k = 0;
+	private float nextRingY = 0;
 	private int nGen = 0;
 	public Material AlphaMode;
 	void Start ()
@@ -29,16 +29,16 @@ public class Enviroment : MonoBehaviour
 
 		for (int i = 0; i < litmit; i++) {
 			numOfBreak = 0;
-			// Rings are stacked downward from the running offset k, which persists across calls so
-			// each batch continues below the last; each ring drops k by 2.4 units.
+			// Rings are stacked downward from the running offset nextRingY, which persists across
+			// calls so each batch continues below the last; each ring drops nextRingY by 2.4 units.
 			GameObject cylider = Instantiate (cylinePrefab, Vector3.zero, Quaternion.identity);
 			cylider.transform.parent = transform.GetChild (0).transform;
 			cylider.transform.GetChild (6).GetComponent<MeshRenderer> ().material.color = GetComponentInParent<KeyPre> ().defautCylendercolor;
-			cylider.transform.localPosition = new Vector3 (0f, k, 0f);
+			cylider.transform.localPosition = new Vector3 (0f, nextRingY, 0f);
 			cylider.transform.localRotation = Quaternion.identity;
 
 			EnableReverse (cylider, rReve, i, indexRreve);
-			k -= 2.4f;
+			nextRingY -= 2.4f;
 			int wingRotate = 0;
 			int rWingBreak = Random.Range (0, 11);
 			int rWingBreak2 = Random.Range (0, 11);
@@ -74,7 +74,7 @@ public class Enviroment : MonoBehaviour
 		}
 	}
 
-	void EnableReverse (GameObject q, int rReve, int i, int indexRreve)
+	void EnableReverse (GameObject cylinder, int rReve, int i, int indexRreve)
 	{
 		// Reverse pieces appear only from the third batch onward, and then only on a roll of 1 out
 		// of 0-4.
@@ -82,19 +82,19 @@ public class Enviroment : MonoBehaviour
 			return;
 		}
 		if (rReve == 1) {
-			q.transform.GetChild (4).gameObject.SetActive (true);
-			q.transform.GetChild (4).transform.Rotate (new Vector3 (0f, Random.Range (0, 360), 0f));
+			cylinder.transform.GetChild (4).gameObject.SetActive (true);
+			cylinder.transform.GetChild (4).transform.Rotate (new Vector3 (0f, Random.Range (0, 360), 0f));
 		}
 	}
 
-	void GenWallOrMoving (GameObject q, int i, int r)
+	void GenWallOrMoving (GameObject cylinder, int i, int rWall)
 	{
 		// The first batch never gets walls or moving pieces.
 		if (nGen > 1) {
-			if (r == 0) {
-				GenMovingObject (q);
+			if (rWall == 0) {
+				GenMovingObject (cylinder);
 			} else {
-				EnableWall (q, i);
+				EnableWall (cylinder, i);
 			}
 		}
 	}
@@ -144,9 +144,9 @@ public class Enviroment : MonoBehaviour
 		wingBreak.GetComponent<WingBreakMoving> ().speed = Random.Range (20f, 70f);
 	}
 
-	void EnableBreak (GameObject q, int index)
+	void EnableBreak (GameObject cylinder, int index)
 	{
-		GameObject wingController = q.transform.GetChild (2).gameObject;
+		GameObject wingController = cylinder.transform.GetChild (2).gameObject;
 		for (int i = 0; i < wingController.transform.childCount; i++) {
 			// In the first two batches a ring holds at most two deadly wings. In the first batch
 			// the top four rings hold none, so the start is safe.
@@ -180,7 +180,7 @@ public class Enviroment : MonoBehaviour
 		GenarateNext ();
 	}
 
-	void EnableWall (GameObject q, int index)
+	void EnableWall (GameObject cylinder, int index)
 	{
 		// A wall is placed only half the time, so across a batch that chose walls some rings still
 		// get none.
@@ -188,35 +188,35 @@ public class Enviroment : MonoBehaviour
 		if (rWall == 1) {
 			return;
 		}
-		q.transform.GetChild (1).gameObject.SetActive (true);
-		q.transform.GetChild (1).transform.GetChild (0).GetComponent<MeshRenderer> ().material.color = GetComponentInParent<KeyPre> ().defaultDeathColor;
-		q.transform.GetChild (1).transform.GetChild (1).GetComponent<MeshRenderer> ().material.color = GetComponentInParent<KeyPre> ().defaultDeathColor;
+		cylinder.transform.GetChild (1).gameObject.SetActive (true);
+		cylinder.transform.GetChild (1).transform.GetChild (0).GetComponent<MeshRenderer> ().material.color = GetComponentInParent<KeyPre> ().defaultDeathColor;
+		cylinder.transform.GetChild (1).transform.GetChild (1).GetComponent<MeshRenderer> ().material.color = GetComponentInParent<KeyPre> ().defaultDeathColor;
 		// Because this method is reached only when nGen is above 1, this condition always holds
 		// and every wall placed moves.
 		if (nGen > 1) {
-			q.transform.GetChild (1).gameObject.GetComponent<WallMoving> ().isMove = true;
-			q.transform.GetChild (1).gameObject.GetComponent<WallMoving> ().ballJump = ballJump.GetComponent<BallJumping> ();
+			cylinder.transform.GetChild (1).gameObject.GetComponent<WallMoving> ().isMove = true;
+			cylinder.transform.GetChild (1).gameObject.GetComponent<WallMoving> ().ballJump = ballJump.GetComponent<BallJumping> ();
 
 			int speedMove = Random.Range (0, 2);
 			if (speedMove == 0) {
-				q.transform.GetChild (1).gameObject.GetComponent<WallMoving> ().rotateSpeed = Random.Range (0f, 1.2f);
+				cylinder.transform.GetChild (1).gameObject.GetComponent<WallMoving> ().rotateSpeed = Random.Range (0f, 1.2f);
 			} else {
-				q.transform.GetChild (1).gameObject.GetComponent<WallMoving> ().rotateSpeed = Random.Range (-1.2f, 0f);
+				cylinder.transform.GetChild (1).gameObject.GetComponent<WallMoving> ().rotateSpeed = Random.Range (-1.2f, 0f);
 			}
 
 			int moveCase = Random.Range (0, 2);
-			q.transform.GetChild (1).gameObject.GetComponent<WallMoving> ().moveCase = moveCase;
+			cylinder.transform.GetChild (1).gameObject.GetComponent<WallMoving> ().moveCase = moveCase;
 			if (moveCase == 0) {
 				int rRot = Random.Range (0, 4);
-				q.transform.GetChild (1).gameObject.GetComponent<WallMoving> ().rdRot = rRot;
-				q.transform.GetChild (1).localRotation = Quaternion.Euler (0f, q.transform.GetChild (1).gameObject.GetComponent<WallMoving> ().rot [rRot], 0f);
+				cylinder.transform.GetChild (1).gameObject.GetComponent<WallMoving> ().rdRot = rRot;
+				cylinder.transform.GetChild (1).localRotation = Quaternion.Euler (0f, cylinder.transform.GetChild (1).gameObject.GetComponent<WallMoving> ().rot [rRot], 0f);
 			}
-			q.transform.GetChild (1).gameObject.GetComponent<WallMoving> ().speed = Random.Range (1f, 5f);
+			cylinder.transform.GetChild (1).gameObject.GetComponent<WallMoving> ().speed = Random.Range (1f, 5f);
 		}
 		float radius = Random.Range (0f, 360f);
 		// This rotates the whole ring by a random angle, so its gaps end up facing a random
 		// direction.
-		q.transform.Rotate (new Vector3 (0f, radius, 0f));
+		cylinder.transform.Rotate (new Vector3 (0f, radius, 0f));
 	}
 
 	void GenarateNext ()

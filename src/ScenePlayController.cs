@@ -47,7 +47,7 @@ public class ScenePlayController : MonoBehaviour
     public GameObject seconChanceObj;
 
     // this variable use to check player clicked back 2 times for quit app
-    bool quitBool = false;
+    bool isBackPressed = false;
     public bool usedSecondChance = false;
     float delayShowMss = 2f;
     float lifeTimeSeconchance = 10f;
@@ -154,13 +154,13 @@ public class ScenePlayController : MonoBehaviour
         delayShowMss -= Time.deltaTime;
         if (delayShowMss < 0)
         {
-            quitBool = false;
+            isBackPressed = false;
         }
 
         if (Input.GetKeyDown(KeyCode.Escape))
         {
             // A second press within 2 seconds of the toast quits the app.
-            if (quitBool == true)
+            if (isBackPressed == true)
             {
                 Application.Quit();
                 print("App quit");
@@ -170,7 +170,7 @@ public class ScenePlayController : MonoBehaviour
             {
                 ToastHelper.ShowToast("Press back again to quit", false);
                 delayShowMss = 2f;
-                quitBool = true;
+                isBackPressed = true;
             }
         }
     }
