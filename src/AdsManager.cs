@@ -37,10 +37,6 @@ public class AdsManager : MonoBehaviour
     /// </summary>
     String json = String.Empty;
 
-    public AdsManager()
-    {
-    }
-
     private void Awake()
     {
         InitField();

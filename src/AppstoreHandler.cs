@@ -5,9 +5,6 @@ using UnityEngine;
 /// </summary>
 public class AppstoreHandler : MonoBehaviour {
 
-	public AppstoreHandler() {
-	}
-
 	public void openAppInStore(string appID) {
 		if( !Application.isEditor ) {
 			Application.OpenURL("market://details?id=" + appID);

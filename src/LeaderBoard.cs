@@ -6,7 +6,6 @@ public class LeaderBoard : MonoBehaviour
 {
 
     public static string leaderBoardIdIos = "best_score_helix";
-    static System.Action<bool> st;
     // Use this for initialization
     void Start()
     {

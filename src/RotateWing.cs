@@ -79,9 +79,5 @@ public class RotateWing : MonoBehaviour
 
             }
         }
-        else
-        {
-           
-        }
     }
 }

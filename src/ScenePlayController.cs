@@ -318,7 +318,8 @@ public class ScenePlayController : MonoBehaviour
         seconChanceObj.transform.GetChild(2).GetComponent<Outline>().effectColor = GetComponent<KeyPre>().defaultOutLineTextColor;
         seconChanceObj.transform.GetChild(2).GetComponent<Text>().text = "BEST";
         seconChanceObj.transform.GetChild(3).GetComponent<Text>().color = GetComponent<KeyPre>().defaltTextColor;
-        seconChanceObj.transform.GetChild(3).GetComponent<Outline>().effectColor = GetComponent<KeyPre>().defaultOutLineTextColor;        seconChanceObj.transform.GetChild(3).GetComponent<Text>().text = ScoreManager.highScore.ToString();
+        seconChanceObj.transform.GetChild(3).GetComponent<Outline>().effectColor = GetComponent<KeyPre>().defaultOutLineTextColor;
+        seconChanceObj.transform.GetChild(3).GetComponent<Text>().text = ScoreManager.highScore.ToString();
         UiGameOver.SetActive(false);
     }
 
